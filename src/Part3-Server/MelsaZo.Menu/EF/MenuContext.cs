@@ -5,6 +5,11 @@ namespace MelsaZo.Menu.EF
 {
     public class MenuContext : BaseContext
     {
+        static MenuContext()
+        {
+            Database.SetInitializer<MenuContext>(null);
+        }
+
         public MenuContext()
             : base("DefaultContext", "dbo", "SYSTEM_")
         {

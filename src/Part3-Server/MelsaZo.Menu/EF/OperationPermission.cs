@@ -28,6 +28,11 @@ namespace MelsaZo.Menu.EF
             }
         }
 
+        public override List<MenuPermission> UserPermissions
+        {
+            get => User != null && User.Identity.IsAuthenticated ? GetMenus(SystemCatalogId, User.Identity.GetUserId()) : null;
+        }
+
         public List<MenuPermission> GetMenus(string systemId, string userId)
         {
             string key = $"MenuPermission-{userId}-{systemId}";
